@@ -27,6 +27,7 @@ public class AdmobManager : MonoBehaviour {
             Debug.Log("AdmobManager init");
             instance = this;
             DontDestroyOnLoad(gameObject);
+            InitAds();
         } else {
             Debug.Log("AdmobManager already init");
             Destroy(gameObject);

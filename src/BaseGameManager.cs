@@ -16,6 +16,10 @@ public abstract class BaseGameManager: MonoBehaviour {
 
     public abstract void PrintType();
 
+    void Awake() {
+        ReInstance();
+    }
+
     public void ReInstance() {
         if (instance == null) {
             instance = this;

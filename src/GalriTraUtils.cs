@@ -115,14 +115,14 @@ public class GalriTraUtils : MonoBehaviour
 
     public void HandleInterstitialLoaded()
     {
-        isVideoLoaded = true;
+        isFullLoaded = true;
         if (acIntersLoaded != null)
             acIntersLoaded();
     }
 
     public void HandleIntersFailedToLoad()
     {
-        isVideoLoaded = false;
+        isFullLoaded = false;
         if (acIntersFailedToLoad != null)
             acIntersFailedToLoad();
     }

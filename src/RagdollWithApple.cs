@@ -25,6 +25,7 @@ public class RagdollWithApple : BaseRagdoll
         {
             return;
         }
+        isDead = true;
 
         if(SoundManager.instance.isSound)
             GetComponent<AudioSource>().PlayOneShot(soundDamage2);

@@ -109,6 +109,16 @@ public class RagdollWithBow : BaseRagdoll {
         if (isEnemy == true){
             return;
         }
+        if (Input.GetMouseButtonDown(0)) {
+            TouchBegan(Input.mousePosition, true);
+        } else if (Input.GetMouseButton(0)) {
+            TouchMoved(Input.mousePosition, true);
+        } else if (Input.GetMouseButtonUp(0)) {
+            TouchEnded(Input.mousePosition, true);
+        } else {
+            return;
+        }
+        TrySendMultiplayerData();
     }
 
     /// <summary>

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MoreGamesTryThisGame : MonoBehaviour {
+    public void HidePopup() {
+        gameObject.SetActive(false);
+    }
+}

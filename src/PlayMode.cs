@@ -1,0 +1,6 @@
+public enum PlayMode {
+    Single,
+    Multiplayer,
+    Apple,
+    Bottle
+}
