@@ -9,6 +9,13 @@ public static class Scenes {
     public static void Register() {
         Engine.Scenes["MainMenu"] = MainMenu;
         Engine.Scenes["PlayBottles"] = PlayBottles;
+        Engine.Scenes["PlaySingle"] = PlaySingle;
+        Engine.Scenes["FindMatch"] = () => Make<FindMatchMultiplayer>("FindMatch");
+        Engine.Scenes["PlayMultiplayer"] = PlayMultiplayer;
+        Engine.Scenes["PlayApple"] = PlayApple;
+        Engine.Scenes["Shop"] = Shop;
+        Engine.Scenes["MoreGames"] = MoreGames;
+        Engine.Scenes["MoreGamesFullscreen"] = MoreGamesFullscreen;
     }
 
     static GameObject Make(string name, Transform parent = null, float x = 0f, float y = 0f) {
@@ -72,6 +79,70 @@ public static class Scenes {
         Make<Collider2D>("Floor", null, 0f, -8f).gameObject.AddComponent<RemoveToContact>();
     }
 
+    static void PlaySingle() {
+        Level(PlayMode.Single);
+        SingleGameManager manager = Make<SingleGameManager>("GameManager");
+        Archer("Hero", -6f, false);
+        manager.enemy = Archer("Enemy", 6f, true);
+        manager.prefabEnemy = Archer("Enemy", 6f, true);
+        Engine.Prefab(manager.prefabEnemy.gameObject);
+        Make<Collider2D>("Water", null, 0f, -7f).gameObject.AddComponent<WaterPhysics>();
+    }
+
+    static void PlayMultiplayer() {
+        Level(PlayMode.Multiplayer);
+        MultiplayerGameManager manager = Make<MultiplayerGameManager>("GameManager");
+        Archer("Hero", -6f, false);
+        manager.enemy = Archer("Enemy", 6f, true);
+    }
+
+    /// <summary>The man stands on the cart with the apple spawner on his head.</summary>
+    static void PlayApple() {
+        Level(PlayMode.Apple);
+        AppleGameManager manager = Make<AppleGameManager>("GameManager");
+        manager.prefabApple = Make<Apple>("Apple");
+        manager.prefabApple.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        manager.prefabApple.gameObject.AddComponent<Collider2D>();
+        Engine.Prefab(manager.prefabApple.gameObject);
+        Archer("Hero", -6f, false);
+
+        Telega telega = Make<Telega>("Telega", null, 2f, -3f);
+        telega.wheel1 = Make("Wheel1", telega.transform, -0.5f, -0.5f).transform;
+        telega.wheel2 = Make("Wheel2", telega.transform, 0.5f, -0.5f).transform;
+        GameObject man = Make("Man", telega.transform, 0f, 1f);
+        man.AddComponent<Animator>();
+        man.AddComponent<AudioSource>();
+        foreach (string part in new[] { "golova", "telo", "noga" }) {
+            GameObject body = Make(part, man.transform, 0f, part == "golova" ? 1f : 0f);
+            body.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            body.AddComponent<Collider2D>();
+        }
+        man.AddComponent<RagdollRefreshJointsScript>();
+        man.AddComponent<RagdollWithApple>().spawnerApple = Make("SpawnerApple", man.transform, 0f, 1.6f).transform;
+    }
+
+    static void Shop() {
+        ShopDiamondsButtons shop = Make<ShopDiamondsButtons>("ShopDiamondsButtons");
+        shop.rewardedButton = Make("RewardedButton", shop.transform);
+        shop.rewardedButton.SetActive(false);
+        Archer("Hero", 0f, false);
+    }
+
+    static void MoreGames() {
+        MoreGamesManager manager = Make<MoreGamesManager>("MoreGamesManager");
+        manager.games = new[] { new GameInfo { name = "Game A", preview = Blank("previewA") }, new GameInfo { name = "Game B", preview = Blank("previewB") } };
+        Make<MoreGamesTryThisGame>("TryThisGame");
+        foreach (TypeMoreGamesButton type in System.Enum.GetValues(typeof(TypeMoreGamesButton))) {
+            Make<ButtonMoreGames>("Button" + type).typeButton = type;
+        }
+    }
+
+    static void MoreGamesFullscreen() {
+        MGFullscreen fullscreen = Make<MGFullscreen>("MGFullscreen");
+        fullscreen.imageBkg = Make<Image>("Bkg", fullscreen.transform);
+        fullscreen.imageGamePreview = Make<Image>("GamePreview", fullscreen.transform);
+    }
+
     /// <summary>Camera and the in-game menu: score, game-over panel, "+N" popup prefab.</summary>
     static MenuInGame Level(PlayMode mode) {
         Make<Camera>("Main Camera").transform.position = new Vector3(0f, 0f, -10f);
@@ -128,6 +199,7 @@ public static class Scenes {
         archer.transformForArrow = Make("ArrowPoint", archer.aimObject.transform, 0.5f).transform;
         skins.bow = Make<SpriteRenderer>("Bow", archer.aimObject.transform);
         archer.bowBody = skins.bow.gameObject;
+        archer.bowBody.AddComponent<Collider2D>();
         skins.bowString1 = Make<SpriteRenderer>("String1", archer.bowBody.transform);
         skins.bowString2 = Make<SpriteRenderer>("String2", archer.bowBody.transform);
         archer.bowString1 = skins.bowString1.transform;

@@ -639,11 +639,11 @@ namespace UnityEngine {
             root.name = source.name + "(Clone)";
             if (parent != null) root.transform.SetParentLocal(parent);
             foreach (var (from, to) in pairs) {
-                for (Type t = from.GetType(); t != typeof(Object); t = t.BaseType) {
+                // A built-in component is copied whole; a script only by its serialized (public) fields.
+                bool script = from is MonoBehaviour;
+                for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType) {
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
-                        bool engineField = t.Assembly == typeof(Object).Assembly;
-                        if (t == typeof(Transform) || t == typeof(Component) || t == typeof(MonoBehaviour)) continue;
-                        if (!engineField && (!f.IsPublic || f.IsNotSerialized)) continue;
+                        if (t == typeof(MonoBehaviour) || script && (!f.IsPublic || f.IsNotSerialized)) continue;
                         object value = f.GetValue(from);
                         if (value is Object o && map.TryGetValue(o, out Object mapped)) value = mapped;
                         else if (value is Object[] array && array.Any(e => e != null && map.ContainsKey(e))) {
