@@ -59,7 +59,7 @@ public static class Program {
         return UnityEngine.Object.FindObjectsOfType<Arrow>().Except(before).FirstOrDefault();
     }
 
-    public static GameObject Part(RagdollWithBow archer, string name) {
+    public static GameObject Part(Component archer, string name) {
         return archer.transform.Cast<Transform>().First(t => t.name == name).gameObject;
     }
 
@@ -144,7 +144,7 @@ public static class Program {
         Engine.Collide(Shoot().gameObject, Find<Apple>().gameObject, new Vector2(12f, 6f));
         Screen("the second apple is hit");
         Engine.Run(3f);
-        Engine.Collide(Shoot().gameObject, GameObject.Find("telo"), new Vector2(12f, 6f));
+        Engine.Collide(Shoot().gameObject, Part(Find<RagdollWithApple>(), "telo"), new Vector2(12f, 6f));
         Engine.Run(0.1f);
         Screen("the arrow hits the man");
     }

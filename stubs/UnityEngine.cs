@@ -489,8 +489,9 @@ namespace UnityEngine {
             Input.keys.Clear();
             Input.down = Input.up = false;
 
+            long invokedBefore = order;
             while (true) {
-                var due = invokes.Where(i => i.due <= Time.time).OrderBy(i => i.due).ThenBy(i => i.order).FirstOrDefault();
+                var due = invokes.Where(i => i.due <= Time.time && i.order < invokedBefore).OrderBy(i => i.due).ThenBy(i => i.order).FirstOrDefault();
                 if (due.target is null) break;
                 invokes.Remove(due);
                 if (due.target != null) Send(due.target, due.method);
