@@ -1,4 +1,3 @@
-using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -12,10 +11,6 @@ public class AppleTests : GameTest {
     static void ShootAt(GameObject target) {
         Engine.Collide(Program.Shoot().gameObject, target, new Vector2(12f, 6f));
         Engine.Run(0.1f);
-    }
-
-    static GameObject ManPart(AppleGameManager manager, string name) {
-        return manager.enemy.transform.Cast<Transform>().First(t => t.name == name).gameObject;
     }
 
     static float CartX(AppleGameManager manager) {
@@ -51,7 +46,7 @@ public class AppleTests : GameTest {
         Engine.Run(1.3f);
         Assert.Equal(start + 2f, CartX(manager), 3);
         Assert.True(Find<Apple>() != null);
-        ShootAt(ManPart(manager, "telo"));
+        ShootAt(Program.Part(manager.enemy, "telo"));
         Assert.True(menu.GetIsGameOver());
         Assert.True(menu.panelGameOver.activeSelf);
     }
@@ -98,12 +93,12 @@ public class AppleTests : GameTest {
     public void HitsOnTheManAfterTheFirstCountForNothing() {
         AppleGameManager manager = Play();
         AudioSource voice = manager.enemy.GetComponent<AudioSource>();
-        ShootAt(ManPart(manager, "telo"));
+        ShootAt(Program.Part(manager.enemy, "telo"));
         Assert.True(manager.enemy.isDead);
         Assert.Equal(1, voice.played);
 
         Engine.Run(0.5f);
-        GameObject head = ManPart(manager, "golova");
+        GameObject head = Program.Part(manager.enemy, "golova");
         ShootAt(head);
         Assert.Equal(1, voice.played);
         Assert.Equal(Vector2.zero, head.GetComponent<Rigidbody2D>().velocity);

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
@@ -30,6 +31,19 @@ public abstract class GameTest {
     protected static void Load(string scene) {
         SceneManager.LoadScene(scene);
         Engine.Run(0.1f);
+    }
+
+    /// <summary>What the game printed while doing it.</summary>
+    protected static string Output(System.Action act) {
+        TextWriter console = System.Console.Out;
+        StringWriter log = new StringWriter();
+        System.Console.SetOut(log);
+        try {
+            act();
+        } finally {
+            System.Console.SetOut(console);
+        }
+        return log.ToString();
     }
 
     protected static T Find<T>() where T : Object {

@@ -1,23 +1,9 @@
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
 public class MoreGamesAndHelpersTests : GameTest {
-    /// <summary>What the game printed while doing it.</summary>
-    static string Output(System.Action act) {
-        TextWriter console = System.Console.Out;
-        StringWriter log = new StringWriter();
-        System.Console.SetOut(log);
-        try {
-            act();
-        } finally {
-            System.Console.SetOut(console);
-        }
-        return log.ToString();
-    }
-
     static int JointsOn(GameObject go) {
         return Object.FindObjectsOfType<HingeJoint2D>().Count(j => j.gameObject == go);
     }

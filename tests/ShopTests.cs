@@ -1,5 +1,3 @@
-using System.IO;
-using System.Linq;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -10,23 +8,9 @@ public class ShopTests : GameTest {
         return PlayerPrefs.GetInt("diamonds");
     }
 
-    /// <summary>What the game printed while doing it.</summary>
-    static string Output(System.Action act) {
-        TextWriter console = System.Console.Out;
-        StringWriter log = new StringWriter();
-        System.Console.SetOut(log);
-        try {
-            act();
-        } finally {
-            System.Console.SetOut(console);
-        }
-        return log.ToString();
-    }
-
     /// <summary>The man on the cart is hit: the apple round is over.</summary>
     static void HitTheMan() {
-        GameObject man = Find<RagdollWithApple>().transform.Cast<Transform>().First(t => t.name == "telo").gameObject;
-        Engine.Collide(Program.Shoot().gameObject, man, new Vector2(12f, 6f));
+        Engine.Collide(Program.Shoot().gameObject, Program.Part(Find<RagdollWithApple>(), "telo"), new Vector2(12f, 6f));
         Engine.Run(0.1f);
     }
 
