@@ -14,6 +14,12 @@ public class ShopTests : GameTest {
         Engine.Run(0.1f);
     }
 
+    static void AssertNoSkinSaved() {
+        foreach (string key in new[] { "skinBody", "skinHead", "skinBow", "skinArrow" }) {
+            Assert.Equal("unset", PlayerPrefs.GetString(key, "unset"));
+        }
+    }
+
     [Fact]
     public void SavedSkinsDressTheHeroInTheNextScene() {
         Load("Shop");
@@ -43,18 +49,14 @@ public class ShopTests : GameTest {
         Assert.Equal("golova1", hero.golova.sprite.name);
         Assert.Equal("bow1", hero.bow.sprite.name);
         Assert.Equal("arrow1", hero.arrow1.sprite.name);
-        foreach (string key in new[] { "skinBody", "skinHead", "skinBow", "skinArrow" }) {
-            Assert.Equal("unset", PlayerPrefs.GetString(key, "unset"));
-        }
+        AssertNoSkinSaved();
     }
 
     [Fact]
     public void EnemyRandomSkinIsNotSaved() {
         Load("PlaySingle");
         Assert.NotNull(((SingleGameManager)BaseGameManager.instance).enemy.GetComponent<HeroSkins>().telo.sprite);
-        foreach (string key in new[] { "skinBody", "skinHead", "skinBow", "skinArrow" }) {
-            Assert.Equal("unset", PlayerPrefs.GetString(key, "unset"));
-        }
+        AssertNoSkinSaved();
     }
 
     [Fact]
