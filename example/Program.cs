@@ -91,6 +91,7 @@ public static class Program {
         Engine.Run(0.1f);
         SingleGameManager manager = (SingleGameManager)BaseGameManager.instance;
         RagdollWithBow enemy = manager.enemy;
+        Screen("the duel begins");
         Engine.Collide(Shoot().gameObject, Part(enemy, "telo"), new Vector2(12f, 6f));
         Screen("the arrow hits the enemy's body: health " + enemy.currentHealth + ", bar " + enemy.healthGreen.transform.localScale.x);
         Engine.Run(0.6f);
@@ -172,6 +173,13 @@ public static class Program {
 
     static void MoreGames() {
         new GameObject("LoadMoreGames").AddComponent<LoadMoreGamesScene>();
+        Engine.Run(0f);
+        ButtonMoreGames[] buttons = UnityEngine.Object.FindObjectsOfType<ButtonMoreGames>();
+        buttons.First(b => b.typeButton == TypeMoreGamesButton.AddedOnlyScrollScene).Click();
+        Console.WriteLine("[screen] the scroll-only button opens the games list on top: " + (Find<MoreGamesScroll>() != null)
+            + ", managers still there: " + (GameObject.Find("Managers") != null));
+        Console.WriteLine("[screen] the mini game button opens its store page:");
+        buttons.First(b => b.typeButton == TypeMoreGamesButton.RandomMiniButton).Click();
         Engine.Run(0.1f);
         Console.WriteLine("[screen] more games on top: buttons left " + UnityEngine.Object.FindObjectsOfType<ButtonMoreGames>().Length
             + ", mini game " + MoreGamesManager.instance.miniGame.name + ", managers still there: " + (GameObject.Find("Managers") != null));

@@ -16,6 +16,7 @@ public static class Scenes {
         Engine.Scenes["Shop"] = Shop;
         Engine.Scenes["MoreGames"] = MoreGames;
         Engine.Scenes["MoreGamesFullscreen"] = MoreGamesFullscreen;
+        Engine.Scenes["MoreGamesScrollOnly"] = () => Make<MoreGamesScroll>("MoreGamesScroll");
     }
 
     static GameObject Make(string name, Transform parent = null, float x = 0f, float y = 0f) {
@@ -149,6 +150,7 @@ public static class Scenes {
         MenuInGame menu = Make<MenuInGame>("MenuInGame");
         menu.playMode = mode;
         menu.scoreText = Make<Text>("ScoreText", menu.transform);
+        menu.scoreText.text = "0";
         menu.panelGameOver = Make("PanelGameOver", menu.transform);
         menu.panelGameOver.SetActive(false);
         menu.textGameOverScore = Make<Text>("GameOverScore", menu.panelGameOver.transform);

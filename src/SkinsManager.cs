@@ -15,6 +15,7 @@ public class SkinsManager : MonoBehaviour {
             Debug.Log("SkinsManager init");
             instance = this;
             DontDestroyOnLoad(gameObject);
+            RefreshAllAvailables();
         } else {
             Debug.Log("SkinsManager already init");
             Destroy(gameObject);

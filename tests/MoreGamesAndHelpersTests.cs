@@ -19,8 +19,11 @@ public class MoreGamesAndHelpersTests : GameTest {
     }
 
     [Fact]
-    public void MoreGamesLoadsOnTopAndFullscreenPreviewOpensStoreOnce() {
+    public void MoreGamesLoadsOnTopScrollButtonOpensListAndFullscreenPreviewOpensStoreOnce() {
         new GameObject("LoadMoreGames").AddComponent<LoadMoreGamesScene>();
+        Engine.Run(0f);
+        Object.FindObjectsOfType<ButtonMoreGames>().First(b => b.typeButton == TypeMoreGamesButton.AddedOnlyScrollScene).Click();
+        Assert.NotNull(Find<MoreGamesScroll>());
         Engine.Run(0.1f);
         Assert.NotNull(Find<MoreGamesManager>());
         Assert.NotNull(GameObject.Find("Managers"));

@@ -38,6 +38,7 @@ public class SingleDuelTests : GameTest {
     [Fact]
     public void HeroKillsAnEnemyAndTheNextOneShootsHimDead() {
         RagdollWithBow enemy = manager.enemy;
+        Assert.Equal("0", SkinsManager.instance.diamondsText.text);
         Engine.Collide(Program.Shoot().gameObject, Program.Part(enemy, "telo"), hit);
         Assert.Equal(1, enemy.currentHealth);
         Assert.Equal(0.5f, enemy.healthGreen.transform.localScale.x);
