@@ -131,7 +131,10 @@ public static class Scenes {
 
     static void MoreGames() {
         MoreGamesManager manager = Make<MoreGamesManager>("MoreGamesManager");
-        manager.games = new[] { new GameInfo { name = "Game A", preview = Blank("previewA") }, new GameInfo { name = "Game B", preview = Blank("previewB") } };
+        manager.games = new[] {
+            new GameInfo { name = "Game A", url = "https://play.google.com/store/apps/details?id=com.example.gamea", preview = Blank("previewA") },
+            new GameInfo { name = "Game B", url = "https://play.google.com/store/apps/details?id=com.example.gameb", preview = Blank("previewB") }
+        };
         Make<MoreGamesTryThisGame>("TryThisGame");
         foreach (TypeMoreGamesButton type in System.Enum.GetValues(typeof(TypeMoreGamesButton))) {
             Make<ButtonMoreGames>("Button" + type).typeButton = type;

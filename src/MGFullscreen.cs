@@ -46,7 +46,7 @@ public class MGFullscreen : MonoBehaviour {
     }
 
     public void ClickGame() {
-        Application.OpenURL("https://play.google.com/store/apps/details?id=com.adventure.stickmanhero.arche");
+        Application.OpenURL(gameInfo.url);
         ClickClose();
     }
 }

@@ -57,8 +57,8 @@ public class RagdollWithBow : BaseRagdoll {
 
     /// <summary>
     /// Public so it can be run again. It caches the rest rotation and scale of the strings for
-    /// LateUpdate and ResetBowString. Every instance that runs this while a match is started
-    /// overwrites player1, so the last one to run wins.
+    /// LateUpdate and ResetBowString. While a match is started, the local (non-enemy) archer
+    /// becomes player1.
     /// </summary>
     public void Start2(){
 
@@ -78,7 +78,7 @@ public class RagdollWithBow : BaseRagdoll {
         RefreshHealth();
 
         //якщо старт мультиплеєр і я не ворог, то встановлюємо мене в мультиплеєр контроллер
-        if (MultiplayerController.instance != null && MultiplayerController.instance.isStartMultiplayerMatch == true){
+        if (MultiplayerController.instance != null && MultiplayerController.instance.isStartMultiplayerMatch == true && isEnemy == false){
             MultiplayerController.instance.player1 = this;
         }
         if (isEnemy == false && BaseGameManager.instance != null){
@@ -495,7 +495,7 @@ public class RagdollWithBow : BaseRagdoll {
             // Set first so that later hits return at the top.
             isDead = true;
 
-            if (SoundManager.instance.isSound == true){
+            if (SoundManager.instance != null && SoundManager.instance.isSound == true){
                 GetComponent<AudioSource>().PlayOneShot(soundDamage2);
             }
 
@@ -544,7 +544,7 @@ public class RagdollWithBow : BaseRagdoll {
 
         }else{
 
-            if (SoundManager.instance.isSound == true)
+            if (SoundManager.instance != null && SoundManager.instance.isSound == true)
             {
                 GetComponent<AudioSource>().PlayOneShot(soundDamage1);
             }

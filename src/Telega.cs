@@ -77,10 +77,11 @@ public class Telega : MonoBehaviour
             iterationMove += 1;
             targetPosition += Vector3.right * distanceMove; // Увеличиваем позицию по X на 2
         }
-        else
+        else if (!isMoving)
         {
-            // A refused right step still reports a stop, so the manager hears back even when the
-            // cart is at its right limit or already moving. A refused left step reports nothing.
+            // A refused right step at the right limit still reports a stop, so the manager hears
+            // back. While moving, the stop is reported when the step ends. A refused left step
+            // reports nothing.
             EndMove();
         }
     }

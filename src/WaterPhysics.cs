@@ -35,4 +35,14 @@ public class WaterPhysics : MonoBehaviour
             otherRb.WakeUp();
         }
     }
+
+    void OnTriggerExit2D(Collider2D other)
+    {
+        // Out of the water, the body falls with the default gravity scale again.
+        Rigidbody2D otherRb = other.gameObject.GetComponent<Rigidbody2D>();
+        if (otherRb)
+        {
+            otherRb.gravityScale = 1f;
+        }
+    }
 }

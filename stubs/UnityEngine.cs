@@ -526,10 +526,11 @@ namespace UnityEngine {
             }
         }
 
-        /// <summary>Sends OnTriggerEnter2D to both objects, each with the other's collider.</summary>
-        public static void Trigger(GameObject body, GameObject trigger) {
-            Message(trigger, "OnTriggerEnter2D", typeof(Collider2D), body.GetComponent<Collider2D>());
-            Message(body, "OnTriggerEnter2D", typeof(Collider2D), trigger.GetComponent<Collider2D>());
+        /// <summary>Sends OnTriggerEnter2D (OnTriggerExit2D when it leaves) to both objects, each with the other's collider.</summary>
+        public static void Trigger(GameObject body, GameObject trigger, bool exit = false) {
+            string message = exit ? "OnTriggerExit2D" : "OnTriggerEnter2D";
+            Message(trigger, message, typeof(Collider2D), body.GetComponent<Collider2D>());
+            Message(body, message, typeof(Collider2D), trigger.GetComponent<Collider2D>());
         }
 
         /// <summary>Forgets every object, prefab, Invoke, input and the time, without messages.</summary>

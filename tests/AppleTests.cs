@@ -67,6 +67,10 @@ public class AppleTests : GameTest {
         float start = CartX(manager);
         Steps(KeyCode.A, 1);
         Assert.Equal(start, CartX(manager), 3);
+        Engine.Key(KeyCode.D);
+        Engine.Run(0.5f);
+        Steps(KeyCode.D, 1); // pressed again mid-step: the step still ends one step right
+        Assert.Equal(start + 2f, CartX(manager), 3);
         Steps(KeyCode.D, 11);
         Assert.Equal(start + 20f, CartX(manager), 3);
         Steps(KeyCode.A, 11);

@@ -40,7 +40,7 @@ public class MoreGamesAndHelpersTests : GameTest {
         Assert.True(fullscreen.imageBkg.gameObject.activeSelf);
         Assert.True(fullscreen.imageGamePreview.gameObject.activeSelf);
         Assert.Same(game.preview, fullscreen.imageGamePreview.sprite);
-        Assert.Contains("OpenURL: https://play.google.com/store/apps/details?id=com.adventure.stickmanhero.arche", Output(fullscreen.ClickGame));
+        Assert.Contains("OpenURL: " + game.url, Output(fullscreen.ClickGame));
         Assert.Null(Find<MGFullscreen>());
         Assert.NotNull(Find<MoreGamesManager>());
 
@@ -109,7 +109,7 @@ public class MoreGamesAndHelpersTests : GameTest {
     }
 
     [Fact]
-    public void WaterSlowsBowAndArrowLessThanOtherBodies() {
+    public void WaterSlowsBowAndArrowLessThanOtherBodiesUntilTheyLeave() {
         Load("PlaySingle");
         GameObject water = GameObject.Find("Water");
         foreach (var (name, gravity) in new[] { ("Bow", 0.5f), ("Arrow", 0.5f), ("telo", 0.15f) }) {
@@ -118,6 +118,8 @@ public class MoreGamesAndHelpersTests : GameTest {
             Rigidbody2D rigidbody = body.AddComponent<Rigidbody2D>();
             Engine.Trigger(body, water);
             Assert.Equal(gravity, rigidbody.gravityScale);
+            Engine.Trigger(body, water, true);
+            Assert.Equal(1f, rigidbody.gravityScale);
         }
     }
 

@@ -20,6 +20,7 @@ public class MultiplayerTests : GameTest {
         Assert.True(MatchOn);
         MultiplayerGameManager manager = Find<MultiplayerGameManager>();
         Assert.NotNull(manager);
+        Assert.Same(manager.hero, MultiplayerController.instance.player1);
 
         Arrow mine = Program.Shoot();
         Assert.Equal(new byte[] { 1, 2, 3 }, Wire.Select(m => m[0]).ToArray());

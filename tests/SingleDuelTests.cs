@@ -79,6 +79,7 @@ public class SingleDuelTests : GameTest {
 
     [Fact]
     public void BodyTakesOneHeadTwoHealthStopsAtZeroAndTheDeadTakeNoHits() {
+        SoundManager.instance = null; // as in a scene started without the main menu's managers
         RagdollWithBow first = manager.enemy;
         Hit(first, "telo");
         Assert.Equal(1, first.currentHealth);
