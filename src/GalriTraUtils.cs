@@ -3,7 +3,6 @@ using UnityEngine;
 using GoogleMobileAds.Api;
 using UnityEngine.UI;
 using TMPro;
-using GoogleMobileAds.Api;
 
 /// <summary>
 /// Single persistent instance reachable through THIS. It owns the Java ad controller and passes ad
