@@ -30,21 +30,21 @@ public class GalriTraUtils : MonoBehaviour
         adsController = new AndroidJavaObject("com.example.trand.myapplication.MyAdsController");
 
         // The rewarded unit is initialised first, then the interstitial, both on the UI thread.
-        currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(CallAdsJavaRunable));
+        currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(CallInitVideoReward));
         currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(CallInitInterstitial));
         Debug.LogError("---------- " + AdmobManager.instance);
     }
-    void CallAdsJavaRunable()
+    void CallInitVideoReward()
     {
         adsController.Call("initVideoReward", "YOUR_REWARDED_AD_UNIT_ID", currentActivity);
         
     }
     public void CallShowVideoReward()
     {
-        currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(ShowVideoJavarunable));
+        currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(ShowVideoRunnable));
     }
 
-    void ShowVideoJavarunable()
+    void ShowVideoRunnable()
     {
         adsController.Call("showVideoReward", 1);
     }
@@ -54,9 +54,9 @@ public class GalriTraUtils : MonoBehaviour
     }
     public void ShowAdsInterstitial()
     {
-        currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(ShowInterstitialRunable));
+        currentActivity.Call("runOnUiThread", new AndroidJavaRunnable(ShowInterstitialRunnable));
     }
-    void ShowInterstitialRunable()
+    void ShowInterstitialRunnable()
     {
         adsController.Call("showInterstitial");
     }
