@@ -51,7 +51,7 @@ public class RagdollWithBow : BaseRagdoll {
     private int typeTouch; // 1 - touch, 2 - move, 3 - end
 
     void Start(){
-        Start2();
+        Init();
         menuInGame = FindObjectOfType<MenuInGame>();
     }
 
@@ -60,7 +60,7 @@ public class RagdollWithBow : BaseRagdoll {
     /// LateUpdate and ResetBowString. While a match is started, the local (non-enemy) archer
     /// becomes player1.
     /// </summary>
-    public void Start2(){
+    public void Init(){
 
 
         menuInGame = FindObjectOfType<MenuInGame>();
@@ -351,20 +351,20 @@ public class RagdollWithBow : BaseRagdoll {
 		isReloading = true;
 		Invoke ("EndReloading", reloadDuration);
 
-		GameObject prefab = GameObject.Instantiate (arrowPrefab, Vector3.zero, Quaternion.identity) as GameObject;
-		prefab.transform.position = transformForArrow.position;
-		prefab.transform.rotation = transformForArrow.rotation;
+		GameObject arrow = GameObject.Instantiate (arrowPrefab, Vector3.zero, Quaternion.identity);
+		arrow.transform.position = transformForArrow.position;
+		arrow.transform.rotation = transformForArrow.rotation;
         // Uses the y scale because x is negative when the character faces left.
-        prefab.transform.localScale = Vector3.one*gameObject.transform.localScale.y;
+        arrow.transform.localScale = Vector3.one*gameObject.transform.localScale.y;
         if (isEnemy == true)
         {
-            prefab.layer = LayerMask.NameToLayer("EnemyArrow");
+            arrow.layer = LayerMask.NameToLayer("EnemyArrow");
         }
 
 
         // A mirrored character fires the opposite way, hence the 180 degree flip. Power is length
         // × 1000, so a full draw gives 1000 and the weakest shot gives 200.
-        float angle = prefab.transform.eulerAngles.z;
+        float angle = arrow.transform.eulerAngles.z;
        if (transform.localScale.x < 0) {
 			angle -= 180f;
 		}
@@ -376,10 +376,10 @@ public class RagdollWithBow : BaseRagdoll {
         if (heroSkins != null)
         {
             // Skins must be applied before Shoot, while the arrow is set up.
-            prefab.GetComponent<Arrow>().RefreshView(heroSkins.arrow1.sprite, heroSkins.arrow2.sprite, heroSkins.arrow3.sprite);
+            arrow.GetComponent<Arrow>().RefreshView(heroSkins.arrow1.sprite, heroSkins.arrow2.sprite, heroSkins.arrow3.sprite);
         }
 
-		prefab.GetComponent<Arrow>().Shoot(forceVector);
+		arrow.GetComponent<Arrow>().Shoot(forceVector);
 
 	}
 
@@ -460,7 +460,7 @@ public class RagdollWithBow : BaseRagdoll {
     /// </summary>
     private void RefreshHealth(){
         if (healthGreen != null){
-            float scaleX = (float)currentHealth / (float)maxHealth;
+            float scaleX = (float)currentHealth / maxHealth;
             healthGreen.transform.localScale = new Vector3(scaleX, healthGreen.transform.localScale.y, healthGreen.transform.localScale.z);
 
             if (healthViewObject != null && IsDead() == true){
@@ -531,10 +531,10 @@ public class RagdollWithBow : BaseRagdoll {
             // Disabled so animation doesn't fight the ragdoll physics.
             animator.enabled = false;
 
-            RagdollRefreshJointsScript rragdoll = coll.gameObject.GetComponentInParent<RagdollRefreshJointsScript>();
-            if (rragdoll != null)
+            RagdollRefreshJointsScript ragdoll = coll.gameObject.GetComponentInParent<RagdollRefreshJointsScript>();
+            if (ragdoll != null)
             {
-                rragdoll.EnablePhysic();
+                ragdoll.EnablePhysic();
             }
 
             // The hit body gets the full impulse, and the bow and arrow each get a seventh of it.
@@ -575,25 +575,25 @@ public class RagdollWithBow : BaseRagdoll {
     private void AddBlood(bool isHead, Vector3 position, Vector3 rot) {
         if (prefabBloodMax !=null && prefabBloodMiddle!=null && prefabBloodMin!=null){
             rot.z = rot.z + 130;
-            GameObject prefab;
+            GameObject blood;
             if (isHead == true){
-                prefab = Instantiate(prefabBloodMax, position, Quaternion.Euler(rot)) as GameObject;
+                blood = Instantiate(prefabBloodMax, position, Quaternion.Euler(rot));
             }else{
                 if (IsDead()){
-                    prefab = Instantiate(prefabBloodMiddle, position, Quaternion.Euler(rot)) as GameObject;
+                    blood = Instantiate(prefabBloodMiddle, position, Quaternion.Euler(rot));
                 }else{
-                    prefab = Instantiate(prefabBloodMin, position, Quaternion.Euler(rot)) as GameObject;
+                    blood = Instantiate(prefabBloodMin, position, Quaternion.Euler(rot));
                 }
             }
 
-            if (prefab != null){
-                Destroy(prefab, 7f);
+            if (blood != null){
+                Destroy(blood, 7f);
             }
         }
     }
 
     /// <summary>
-    /// Uses the values cached in Start2, which must have run first.
+    /// Uses the values cached in Init, which must have run first.
     /// </summary>
     private void ResetBowString(){
         bowString1.localEulerAngles = rotationBowString1;
