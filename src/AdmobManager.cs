@@ -88,9 +88,7 @@ public class AdmobManager : MonoBehaviour {
         }
 
         rewardBasedVideo = RewardBasedVideoAd.Instance;
-        AdRequest request;
-
-        request = new AdRequest.Builder().Build();
+        AdRequest request = new AdRequest.Builder().Build();
         rewardBasedVideo.LoadAd(request, idVideoStr);
 
         if (isFirstCall) {

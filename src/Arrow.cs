@@ -32,7 +32,7 @@ public class Arrow : MonoBehaviour
         // snapping the arrow to angle 0.
         if (!isHingeJoint && rigBody2D.velocity != Vector2.zero)
         {
-            Vector2 v = GetComponent<Rigidbody2D>().velocity;
+            Vector2 v = rigBody2D.velocity;
             float angle = Mathf.Atan2(v.y, v.x) * Mathf.Rad2Deg;
             transform.eulerAngles = new Vector3(0, 0, angle);
         }
@@ -93,8 +93,7 @@ public class Arrow : MonoBehaviour
         hj.anchor = Vector2.right;
 
 
-        JointAngleLimits2D limits;
-        limits = new JointAngleLimits2D();
+        JointAngleLimits2D limits = new JointAngleLimits2D();
         // A ±2° limit keeps the stuck arrow almost rigid.
         limits.min = -2;
         limits.max = 2;
