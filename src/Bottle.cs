@@ -48,11 +48,11 @@ public class Bottle : MonoBehaviour {
 
     public void UpForce(float x)
     {
-        Rigidbody2D rg2 = GetComponent<Rigidbody2D>();
-        rg2.bodyType = RigidbodyType2D.Dynamic;
+        Rigidbody2D body = GetComponent<Rigidbody2D>();
+        body.bodyType = RigidbodyType2D.Dynamic;
         // The integer Range excludes its maximum: upward force is 650–869, spin is -300 to 299
         // °/s.
-        rg2.AddForce( new Vector2( 0,  Random.Range(650, 870) ) );
-        rg2.angularVelocity = Random.Range(-300, 300);
+        body.AddForce( new Vector2( 0,  Random.Range(650, 870) ) );
+        body.angularVelocity = Random.Range(-300, 300);
     }
 }

@@ -16,10 +16,10 @@ public class BottlesSpawner : MonoBehaviour {
         // stops.
         if (menuInGame &&  menuInGame.GetIsGameOver())
         {
-            Bottle[] bs = FindObjectsOfType<Bottle>();
-            foreach (Bottle i in bs)
+            Bottle[] bottles = FindObjectsOfType<Bottle>();
+            foreach (Bottle bottle in bottles)
             {
-                Destroy(i.gameObject);
+                Destroy(bottle.gameObject);
             }
         }
         else
@@ -27,9 +27,9 @@ public class BottlesSpawner : MonoBehaviour {
             if (bottlePrefab)
             {
                 float x = Random.Range(-4f, 4f);
-                Bottle go = Instantiate(bottlePrefab, transform);
-                go.transform.localPosition = new Vector3(x, 0, 0);
-                go.UpForce(x);
+                Bottle bottle = Instantiate(bottlePrefab, transform);
+                bottle.transform.localPosition = new Vector3(x, 0, 0);
+                bottle.UpForce(x);
             }
             int score = BaseGameManager.instance.GetScore();
             // The interval is 2 s at score 0, 1.4 s at score 3, and stays at the 1 s floor from
@@ -41,11 +41,11 @@ public class BottlesSpawner : MonoBehaviour {
 
     private void OnTriggerEnter2D(Collider2D other)
     {
-        var b = other.gameObject.GetComponent<Bottle>();
-        if (b)
+        var bottle = other.gameObject.GetComponent<Bottle>();
+        if (bottle)
         {
             // A bottle becomes active once it enters this spawner's trigger.
-            b.isActive = true;
+            bottle.isActive = true;
         }
     }
 }

@@ -27,7 +27,7 @@ public class HeroSkins : MonoBehaviour {
     void Start () {
         if (needRandomSkin == true)
         {
-            GenericRandomForEnemy();
+            GenerateRandomForEnemy();
         }
         else
         {
@@ -229,7 +229,7 @@ public class HeroSkins : MonoBehaviour {
     /// <summary>
     /// Random choices are not saved. With no SkinsManager the prefab sprites stay as they are.
     /// </summary>
-    private void GenericRandomForEnemy()
+    private void GenerateRandomForEnemy()
     {
         if (SkinsManager.instance != null)
         {
